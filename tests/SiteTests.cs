@@ -31,7 +31,7 @@ namespace ImageField.Tests
             for (var tries = 0; tries < 180; tries++, Thread.Sleep(1000))
                 try
                 {
-                    Client.GetAsync(Url + "/Default.aspx").Wait();
+                    Client.GetStringAsync(Url + "/Default.aspx").Wait();
                     return;
                 }
                 catch (AggregateException)
