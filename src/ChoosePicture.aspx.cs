@@ -25,30 +25,32 @@ namespace ImageField
             if (uploader.FileBytes.Length == 0 || string.IsNullOrEmpty(uploader.FileName))
                 return;
 
+            var oImage = new Bitmap(uploader.FileContent);
+
+            var miniature = Resizer.GetMiniature(oImage.Width, oImage.Height);
+            oImage.Dispose();
+
             SPSecurity.RunWithElevatedPrivileges(delegate()
             {
                 var guid = Guid.NewGuid();
+                var elevatedSite = new SPSite(Site.ID);
                 SPPictureLibrary Library = null;
                 // try get the Picture List
                 try
                 {
-                    Library = (SPPictureLibrary)Site.RootWeb.Lists["Image Picker Picture List"];
+                    Library = (SPPictureLibrary)elevatedSite.RootWeb.Lists["Image Picker Picture List"];
                 }
                 catch
                 {
                     // Create the List
-                    var id = this.Site.RootWeb.Lists.Add("Image Picker Picture List", SPUtility.GetLocalizedString("$Resources:ListDescription", "ImagePicker", SPContext.Current.Web.Language), SPListTemplateType.PictureLibrary);
-                    Library = (SPPictureLibrary)this.Site.RootWeb.Lists[id];
+                    var id = elevatedSite.RootWeb.Lists.Add("Image Picker Picture List", SPUtility.GetLocalizedString("$Resources:ListDescription", "ImagePicker", SPContext.Current.Web.Language), SPListTemplateType.PictureLibrary);
+                    Library = (SPPictureLibrary)elevatedSite.RootWeb.Lists[id];
                     Library.OnQuickLaunch = false;
                     Library.Update();
                 }
 
-                var file = Library.RootFolder.Files.Add(guid + uploader.FileName.Substring(uploader.FileName.LastIndexOf('.')), uploader.FileBytes, true);
+                var file = Library.RootFolder.Files.Add(guid + System.IO.Path.GetExtension(uploader.FileName), uploader.FileBytes, true);
                 file.Update();
-
-                var oImage = new Bitmap(uploader.FileContent);
-                       
-                var miniature = Resizer.GetMiniature(oImage.Width, oImage.Height);
 
                 var imageId = SPHttpUtility.EcmaScriptStringLiteralEncode(Page.Request.QueryString["GUID"] ?? string.Empty);
                 var pathId = SPHttpUtility.EcmaScriptStringLiteralEncode(Page.Request.QueryString["path"] ?? string.Empty);
@@ -62,6 +64,7 @@ namespace ImageField
                                         opener.document.getElementById('" + pathId + @"').value = '" + fileUrl + @"'
                                         window.close();
                                       </script>");
+                elevatedSite.Dispose();
             });
         }
     }

@@ -21,7 +21,7 @@ namespace ImageField
 
             if (string.IsNullOrEmpty(val))
                 if (IsFieldRequired())
-                    throw new SPFieldValidationException(SPUtility.GetLocalizedString("$Resources:EmptyField", "ImagePicker", SPContext.Current.Web.Language));
+                    throw new SPFieldValidationException(SPUtility.GetLocalizedString("$Resources:EmptyField", "ImagePicker", ParentList.ParentWeb.Language));
                 else
                     return string.Empty;
 
@@ -30,7 +30,7 @@ namespace ImageField
 
         private bool IsFieldRequired()
         {
-            return SPContext.Current.Fields[base.Id].Required;
+            return Required;
         }
 
         public override BaseFieldControl FieldRenderingControl

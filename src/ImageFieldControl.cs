@@ -61,7 +61,7 @@ namespace ImageField
             this.Controls.Add(new LiteralControl(string.Format(@"<span style='cursor:pointer;' class='ms-toolbar' onclick='javascript:window.open(""{0}"", ""ChoosePicture"", ""menubar=no, status=no, width=280, height=50"");'>{1}</span><br />
                                                             <span style='cursor:pointer;' class='ms-toolbar' onclick='javascript:deleteImage{2}(""{3}"");'>{4}</span><br /><br />
                                                             <img style='cursor:pointer;' id='{5}' src='' onclick='javascript:window.open(""{0}"", ""ChoosePicture"", ""menubar=no, status=no, width=280, height=50"");' /><br />", 
-                                                            SPContext.Current.Web.Url + "/_layouts/ChoosePicture.aspx?GUID=" + guid + "&path=" + hfPath.UniqueID,
+                                                            SPContext.Current.Web.Url + "/_layouts/ChoosePicture.aspx?GUID=" + guid + "&path=" + hfPath.ClientID,
                                                             SPUtility.GetLocalizedString("$Resources:ChoosePicture", "ImagePicker", SPContext.Current.Web.Language),
                                                             guid.ToString("N"),
                                                             hfPath.ClientID,

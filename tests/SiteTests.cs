@@ -6,6 +6,7 @@ using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
@@ -18,6 +19,7 @@ namespace ImageField.Tests
     {
         public readonly HttpClient Client = new HttpClient();
         public readonly string Url;
+        public readonly string Stubs = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs");
         private readonly Process server;
 
         public Site()
@@ -27,7 +29,7 @@ namespace ImageField.Tests
             var port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             Url = "http://127.0.0.1:" + port;
-            server = Process.Start("bash", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/start") + " " + port);
+            server = Process.Start("bash", Path.Combine(Stubs, "start") + " " + port);
             for (var tries = 0; tries < 180; tries++, Thread.Sleep(1000))
                 try
                 {
@@ -88,12 +90,12 @@ namespace ImageField.Tests
             }
         }
 
-        // The columns' GUIDs, in the form's order: the required one, then the optional one.
-        private static string[] Columns(string page)
+        // The columns' hidden fields (id, GUID and name), in the form's order: the required one, then the optional one.
+        private static Match[] Columns(string page)
         {
-            var matches = Regex.Matches(page, "id=\"hfPath([0-9a-f-]{36})\"");
+            var matches = Regex.Matches(page, "id=\"(?<id>[^\"]*hfPath(?<guid>[0-9a-f-]{36}))\" name=\"(?<name>[^\"]*)\"");
             Assert.Equal(2, matches.Count);
-            return new[] { matches[0].Groups[1].Value, matches[1].Groups[1].Value };
+            return new[] { matches[0], matches[1] };
         }
 
         // The picture, width and height the form shows for a column.
@@ -109,10 +111,10 @@ namespace ImageField.Tests
         {
             var page = site.Get("/Default.aspx");
             foreach (var column in Columns(page))
-                Assert.Contains("onclick='javascript:window.open(\"" + site.Url + "/_layouts/ChoosePicture.aspx?GUID=" + column + "&path=hfPath" + column + "\"", page);
+                Assert.Contains("onclick='javascript:window.open(\"" + site.Url + "/_layouts/ChoosePicture.aspx?GUID=" + column.Groups["guid"] + "&path=" + column.Groups["id"] + "\"", page);
             Assert.Equal(2, Regex.Matches(page, ">Escolher Imagem</span>").Count);
             Assert.Equal(2, Regex.Matches(page, ">Excluir Imagem</span>").Count);
-            Assert.Equal(Placeholder, Shown(page, Columns(page)[1]));
+            Assert.Equal(Placeholder, Shown(page, Columns(page)[1].Groups["guid"].Value));
         }
 
         [Fact]
@@ -129,6 +131,11 @@ namespace ImageField.Tests
             Assert.Equal(picture, await site.Client.GetByteArrayAsync(url));
 
             Assert.DoesNotContain("<script", site.PostBack(Popup, null, "btnUpload", "OK"));
+
+            var folder = Path.Combine(site.Stubs, "out", "Image Picker Picture List");
+            var stored = Directory.GetFiles(folder).Length;
+            site.PostBack(Popup, Encoding.ASCII.GetBytes("not a picture"), "btnUpload", "OK");
+            Assert.Equal(stored, Directory.GetFiles(folder).Length);
         }
 
         [Fact]
@@ -144,11 +151,11 @@ namespace ImageField.Tests
             var reply = site.PostBack(Popup, Picture(400, 100), "btnUpload", "OK");
             var url = Regex.Match(reply, "getElementById\\('hidden'\\).value = '([^']*)'").Groups[1].Value;
             var columns = Columns(site.Get("/Default.aspx"));
-            var saved = site.PostBack("/Default.aspx", null, "hfPath" + columns[0], url, "hfPath" + columns[1], "", "btnSave", "Salvar");
-            Assert.Equal(url + " 200px 50px", Shown(saved, columns[0]));
-            Assert.Equal(Placeholder, Shown(saved, columns[1]));
+            var saved = site.PostBack("/Default.aspx", null, columns[0].Groups["name"].Value, url, columns[1].Groups["name"].Value, "", "btnSave", "Salvar");
+            Assert.Equal(url + " 200px 50px", Shown(saved, columns[0].Groups["guid"].Value));
+            Assert.Equal(Placeholder, Shown(saved, columns[1].Groups["guid"].Value));
 
-            var refused = site.PostBack("/Default.aspx", null, "hfPath" + columns[0], "", "btnSave", "Salvar");
+            var refused = site.PostBack("/Default.aspx", null, columns[0].Groups["name"].Value, "", "btnSave", "Salvar");
             Assert.Contains("O campo não pode ser vazio!", refused);
         }
     }

@@ -15,9 +15,11 @@ namespace Microsoft.SharePoint
         {
             Id = Guid.NewGuid();
             InternalName = fieldName;
+            ParentList = fields.List;
         }
 
         public Guid Id { get; private set; }
+        public SPList ParentList { get; private set; }
         public string InternalName { get; private set; }
         public bool Required { get; set; }
 
@@ -42,6 +44,8 @@ namespace Microsoft.SharePoint
 
     public class SPFieldCollection : List<SPField>
     {
+        internal SPList List;
+
         public SPField this[Guid id] { get { return Find(field => field.Id == id); } }
 
         // Creates the FieldTypeClass that the fldtypes*.xml file of typeName names.

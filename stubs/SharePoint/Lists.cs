@@ -57,7 +57,7 @@ namespace Microsoft.SharePoint
         internal SPList()
         {
             ID = Guid.NewGuid();
-            Fields = new SPFieldCollection();
+            Fields = new SPFieldCollection { List = this };
         }
 
         public Guid ID { get; private set; }

@@ -25,15 +25,29 @@ namespace Microsoft.SharePoint
         public SPFieldCollection Fields { get { return List.Fields; } }
     }
 
-    public class SPSite
+    public class SPSite : IDisposable
     {
         internal SPSite()
         {
+            ID = Guid.NewGuid();
             RootWeb = new SPWeb(this);
         }
 
+        // Opens the one site again, as elevated code does.
+        public SPSite(Guid id)
+        {
+            ID = id;
+            RootWeb = SPWebApplication.Site.RootWeb;
+        }
+
+        public Guid ID { get; private set; }
+
         public string Url { get { return HttpContext.Current.Request.Url.GetLeftPart(UriPartial.Authority); } }
         public SPWeb RootWeb { get; private set; }
+
+        public void Dispose()
+        {
+        }
     }
 
     public class SPWeb

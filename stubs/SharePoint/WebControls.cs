@@ -4,7 +4,8 @@ using System.Web.UI;
 
 namespace Microsoft.SharePoint.WebControls
 {
-    public abstract class BaseFieldControl : Control
+    // A naming container, as SharePoint's is: its children's client ids and unique names differ.
+    public abstract class BaseFieldControl : Control, INamingContainer
     {
         public string FieldName { get; set; }
 
